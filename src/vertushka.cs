@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class vertushka : element {
+	public HingeJoint2D hj;
+	public Rigidbody2D rb;
+
+	public bool enableTrigger = true;
+	
+	void Start () {
+		base.Start ();
+		hj = GetComponent<HingeJoint2D> ();
+		rb = GetComponent<Rigidbody2D> ();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+	public override void  onSwitchChanged(){
+		base.onSwitchChanged();
+		hj.useMotor = !hj.useMotor;
+		resetRigidbody ();
+
+	}
+
+	public void resetRigidbody ()
+	{
+		rb.velocity = Vector2.zero;
+		rb.angularVelocity = 0;
+		// The rotor is kinematic while the motor is off, so it holds still instead of spinning
+		// freely.
+		rb.isKinematic = !hj.useMotor;
+	}
+
+	public override void  OnTriggerEnter2D(Collider2D other){
+		DebugLog("OnTriggerEnter2D "+other.gameObject.name);
+		if (enableTrigger) {
+			// Entry only starts the motor and does not reset the rigidbody, so isKinematic keeps
+			// its last value.
+			hj.useMotor=true;
+		}
+	}
+}
