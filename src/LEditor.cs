@@ -19,6 +19,9 @@ public class LEditor : MonoBehaviour {
 		Inspector ispDlg = GameObject.Find ("Inspector").GetComponent<Inspector> ();
 		lev = Camera.main.GetComponent<Level>();
 		lev.isEditMode = true;
+		lev.onSelect += new Level.MethodOnSelectObject (ispDlg.showObjectProperties);
+		lev.onUnselect += new Level.MethodOnSelectObject (ispDlg.hideObjectProperties);
+		lev.onStart += new Level.MethodOnStart (OnStartLevel);
 	}
 		
 	// Update is called once per frame
