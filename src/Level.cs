@@ -537,7 +537,7 @@ public class Level: MonoBehaviour
 		if ( f ) data = 0; else data = 1;
 		c.a = data;
 		imgBtnStart.color = c;
-		c.a = f ?  0 : 1;
+		c.a = f ?  1 : 0;
 		imgBtnStop.color = c;
 	}
 
