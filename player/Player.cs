@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -72,7 +71,7 @@ public static class Player
 			}
 			Engine.Step(2);
 		}
-		catch (Exception e) when (!(e is TargetInvocationException))
+		catch (Exception e)
 		{
 			Console.WriteLine("error: " + line + ": " + e.Message);
 		}
@@ -245,9 +244,7 @@ public static class Player
 		return o;
 	}
 
-	static Level LevelScene(int n) => LevelScene(n, false);
-
-	static Level LevelScene(int n, bool editor)
+	static void LevelScene(int n, bool editor = false)
 	{
 		Level lev = MainCamera().AddComponent<Level>();
 		lev.curLevelNum = n;
@@ -327,7 +324,6 @@ public static class Player
 			made["button1"].GetComponent<button>().executor = made["turbo1"];
 		}
 		if (n == 3) made["magnet1"].GetComponent<magnet1>().polus = "S";
-		return lev;
 	}
 
 	static void StartScene()
