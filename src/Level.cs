@@ -490,8 +490,8 @@ public class Level: MonoBehaviour
 				{
 					jo = LevelsData.getLevelInfo( curLevelNum + 1 );
 					jo.SetField("locked",0);
-					LevelsData.saveConfig();
 				}
+				LevelsData.saveConfig();
 			}
 		}
 	}

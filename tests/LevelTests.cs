@@ -149,6 +149,16 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void LastLevelCompletedStoresItsStars()
+	{
+		Game.Open("levels");
+		Game.Run("click btnUnlock", "click levels/lev03", "wait 0.5", "click Canvas/btnStart");
+		Game.Run("contact start/bball moneta1", "contact start/bball moneta2", "contact korzina start/bball", "wait 1");
+		JSONObject cfg = new JSONObject(PlayerPrefs.GetString("LevelsData"));
+		Assert.Equal(2, cfg.GetField("levels").list[2].GetField("starsCnt").i);
+	}
+
+	[Fact]
 	public void OutOfViewBallRestartsPartIsDestroyedMarkerKept()
 	{
 		Game.Open("level1");
