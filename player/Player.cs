@@ -92,7 +92,7 @@ public static class Player
 	static void Set(GameObject o, string v)
 	{
 		if (o.GetComponent<Slider>() is Slider s) s.value = F(v);
-		else if (o.GetComponent<Toggle>() is Toggle t) t.isOn = bool.Parse(v);
+		else if (o.GetComponent<Toggle>() is Toggle t) { t.isOn = bool.Parse(v); return; }
 		else if (o.GetComponent<InputField>() is InputField f) f.text = v;
 		else throw new Exception("no slider, toggle or input field at " + o.name);
 		Handler(o)();
@@ -162,6 +162,7 @@ public static class Player
 		GameObject o = Obj(name, parent);
 		T c = o.AddComponent<T>();
 		wired[o] = () => handler(c);
+		if (c is Toggle t) t.onValueChanged = wired[o];
 		return c;
 	}
 

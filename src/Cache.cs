@@ -92,9 +92,11 @@ public static class Cache
 		}
 		else
 		{
-			// The parent is looked up by its name through Get, so it must be findable by that
-			// name.
-			obj = Cache.Get(o.name).transform.Find(key).gameObject;
+			// The parent is looked up by its name through Get. A parent or child not found gives
+			// null.
+			GameObject p = Cache.Get(o.name);
+			Transform t = p != null ? p.transform.Find(key) : null;
+			obj = t != null ? t.gameObject : null;
 			if (obj != null)
 			{
 				Add(key1, obj);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class Demo : MonoBehaviour {
@@ -5,6 +6,7 @@ public class Demo : MonoBehaviour {
 	private AudioSource snd;
 	private float startMusVol;
 	private Level lev;
+	private Dictionary<AudioSource, float> startSfxVol = new Dictionary<AudioSource, float>();
 
 	public Demo() {
 	}
@@ -37,12 +39,13 @@ public class Demo : MonoBehaviour {
 	public void changeObjsSfxVolume(){
 		Debug.Log ("changeObjsSfxVolume");
 		GameObject sfxParent = GameObject.Find ("ObjsWithSnd");
-		// Only AudioSources on direct children of ObjsWithSnd are scaled; the sfx setting defaults
-		// to 1.
+		// Only AudioSources on direct children of ObjsWithSnd are scaled, each from its volume at
+		// the first change; the sfx setting defaults to 1.
 		for (int i = 0; i < sfxParent.transform.childCount; i++){
 			AudioSource[] a = sfxParent.transform.GetChild (i).GetComponents<AudioSource>();
 			foreach (AudioSource aud in a) {
-				aud.volume *= LevelsData.getSettingsKey("sfx", 1);
+				if (!startSfxVol.ContainsKey(aud)) { startSfxVol[aud] = aud.volume; }
+				aud.volume = startSfxVol[aud] * LevelsData.getSettingsKey("sfx", 1);
 			}
 		}
 	}

@@ -60,10 +60,10 @@ public class Inspector : MonoBehaviour {
 		if(obj != null){
 			string tag = obj.tag;
 			if(t.isOn){
-				// "Untagged" becomes "DRAGGED"; "ROTATED" becomes "ROTATED_DRAGGED".
-				if(tag == "Untagged"){ tag = string.Empty; }
-				else{ tag += "_"; }
-				tag += "DRAGGED";
+				// "Untagged" becomes "DRAGGED"; "ROTATED" becomes "ROTATED_DRAGGED"; a tag that has
+				// DRAGGED already stays.
+				if(tag == "Untagged"){ tag = "DRAGGED"; }
+				else if(!tag.Contains("DRAGGED")){ tag += "_DRAGGED"; }
 			}else if(tag == "DRAGGED"){
 				tag = "Untagged";
 			}else{
@@ -97,11 +97,12 @@ public class Inspector : MonoBehaviour {
 
 	public void onAngleChange(InputField inp){
 		Debug.Log ("onAngleChange inp: "+inp.text);
-		// An empty field counts as 0. float.Parse uses the current culture and throws on
-		// non-numeric text.
+		// An empty field counts as 0. float.TryParse uses the current culture; non-numeric text
+		// leaves the angle as it is.
 		if(inp.text == string.Empty){ inp.text = "0"; }
-		if(obj != null){
-			obj.transform.DORotate(new Vector3(0,0,float.Parse(inp.text)), 0.3f);
+		float angle;
+		if(obj != null && float.TryParse(inp.text, out angle)){
+			obj.transform.DORotate(new Vector3(0,0,angle), 0.3f);
 		}
 	}
 

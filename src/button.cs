@@ -12,11 +12,11 @@ public class button : element
         base.Start();
         push = transform.FindChild("button_push").gameObject;
 
-        float z = transform.rotation.eulerAngles.z;
+        float z = Mathf.Round(transform.rotation.eulerAngles.z);
         Rigidbody2D rb = push.GetComponent<Rigidbody2D>();
 
-        // The plunger may slide only along the button's axis. At exactly 90 or 270 degrees it
-        // moves horizontally, at any other angle vertically.
+        // The plunger may slide only along the button's axis. At 90 or 270 degrees, rounded to
+        // whole degrees, it moves horizontally, at any other angle vertically.
         rb.constraints = (z == 90 || z == 270) ?
             RigidbodyConstraints2D.FreezePositionY | RigidbodyConstraints2D.FreezeRotation :
             RigidbodyConstraints2D.FreezePositionX | RigidbodyConstraints2D.FreezeRotation;

@@ -48,7 +48,7 @@ public class demoavto : avto
         {
             flag = false;
             transform.position = startPos;
-            Quaternion q = new Quaternion(0, 0, 0, 0);
+            Quaternion q = Quaternion.identity;
             transform.rotation = q;
 
             StartCoroutine(distTimer());

@@ -33,6 +33,11 @@ public class demoball : element
     {
         if (transform.position.y < -6f)
         {
+            // Cancels the pending relaunch before reset, as OnBecameInvisible does.
+            if (co != null)
+            {
+                StopCoroutine(co);
+            }
             reset();
         }
     }

@@ -97,8 +97,8 @@ public class element : MonoBehaviour
         if (enableCollisionCount && !other.gameObject.name.Contains("moneta"))
         {
             DebugLog("OnTriggerEnter2D " + other.gameObject.name);
-            // Keyed by the other object's name, so two objects with the same name count once.
-            colList[other.gameObject.name] = GetInstanceID();
+            // Keyed by the other object itself, so two objects with the same name count twice.
+            colList[other.gameObject] = GetInstanceID();
             colisionsCount = colList.Count;
             lev.isBlocked = true;
             DebugLog("Level blocked!!!");
@@ -110,7 +110,7 @@ public class element : MonoBehaviour
         if (enableCollisionCount && !other.gameObject.name.Contains("moneta"))
         {
             DebugLog("OnTriggerExit2D " + other.gameObject.name);
-            colList.Remove(other.gameObject.name);
+            colList.Remove(other.gameObject);
             colisionsCount = colList.Count;
             // Unblocks the level only when this element's last tracked overlap has left.
             if (colisionsCount == 0)

@@ -42,10 +42,11 @@ public class konveer : element {
             hj.useMotor = on;
         }
 
-        if (on)
-            snd.Play();
-        else
+        // A conveyor that already plays keeps its sound going.
+        if (!on)
             snd.Stop();
+        else if (!snd.isPlaying)
+            snd.Play();
     }
 
     public override void OnTriggerEnter2D(Collider2D other) {

@@ -22,7 +22,7 @@ public class levels : MonoBehaviour {
         snd.volume = startMusVol * LevelsData.getSettingsKey("music", 1.0f);
 	}
 
-    void FixedUpdate() {
+    void Update() {
         if (Input.GetKeyDown (KeyCode.Escape)) {
             onHomeClick();
         }

@@ -241,12 +241,12 @@ public class marker : MonoBehaviour {
     public void linkToObject(GameObject o, Vector2 clickPos) {
         Debug.Log(cName+".linkToObject o:"+o.name+" clickPos:"+clickPos);
 
-        // The previous selection drops back to its own depth.
-        if (selected != null)
-            selected.transform.DOMoveZ(e.origZ, 0);
-
         // Switching selection is refused while the current piece overlaps something.
         if (e == null || e.colisionsCount == 0) {
+            // The previous selection drops back to its own depth.
+            if (selected != null)
+                selected.transform.DOMoveZ(e.origZ, 0);
+
             if (e != null)
                 getObjectColliders(true);
 

@@ -36,9 +36,9 @@ public class vertushka : element {
 	public override void  OnTriggerEnter2D(Collider2D other){
 		DebugLog("OnTriggerEnter2D "+other.gameObject.name);
 		if (enableTrigger) {
-			// Entry only starts the motor and does not reset the rigidbody, so isKinematic keeps
-			// its last value.
+			// Entry starts the motor and frees the rotor, which is kinematic while the motor is off.
 			hj.useMotor=true;
+			rb.isKinematic = false;
 		}
 	}
 }

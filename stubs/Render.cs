@@ -73,9 +73,12 @@ namespace UnityEngine.UI
 		public float value;
 	}
 
+	/// <summary>As in Unity, a change of isOn, by the user or by a script, runs onValueChanged.</summary>
 	public class Toggle : Behaviour
 	{
-		public bool isOn;
+		bool on;
+		public System.Action onValueChanged;
+		public bool isOn { get => on; set { if (on == value) return; on = value; onValueChanged?.Invoke(); } }
 	}
 
 	public class InputField : Behaviour

@@ -95,6 +95,7 @@ namespace UnityEngine
 		public static float Ceil(float f) => (float)Math.Ceiling(f);
 		public static float Clamp01(float f) => Math.Clamp(f, 0, 1);
 		public static float Repeat(float t, float len) => t - (float)Math.Floor(t / len) * len;
+		public static float Round(float f) => (float)Math.Round(f);
 	}
 
 	public static class Random

@@ -49,6 +49,7 @@ public class EditorTests
 		Game.Tap(3, -1);
 		Assert.False(ins.tgRotated.gameObject.activeSelf);
 		Assert.True(ins.tgStatic.isOn);
+		Assert.Equal("DRAGGED", ins.obj.tag);
 	}
 
 	static string Toggled(string tag, bool on, bool rotated)

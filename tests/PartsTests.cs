@@ -52,6 +52,10 @@ public class PartsTests
 		Assert.False(t.isActive);
 		Game.Run("contact elements/button1 elements/button1/button_push");
 		Assert.True(t.isActive);
+		Engine.Open("level2");
+		GameObject.Find("elements/button1").transform.rotation = Quaternion.Euler(0, 0, 90);
+		Engine.Step(1);
+		Assert.Equal(RigidbodyConstraints2D.FreezePositionY | RigidbodyConstraints2D.FreezeRotation, Get<Rigidbody2D>("elements/button1/button_push").constraints);
 	}
 
 	[Fact]
@@ -169,5 +173,6 @@ public class PartsTests
 		Assert.True(rb.isKinematic);
 		Game.Run("contact elements/vertushka1 start/bball");
 		Assert.True(hj.useMotor);
+		Assert.False(rb.isKinematic);
 	}
 }

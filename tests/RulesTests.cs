@@ -64,5 +64,9 @@ public class RulesTests
 		Assert.Same(real, Cache.GetImage(help, "panel"));
 		Assert.Same(real, Cache.GetComponent("help/panel", "Image"));
 		Assert.NotSame(stale, Cache.GetComponent("mypanel", "Image"));
+		Assert.Null(Cache.GetImage(help, "title"));
+		GameObject gone = new GameObject("gone");
+		gone.SetActive(false);
+		Assert.Null(Cache.GetImage(gone, "panel"));
 	}
 }

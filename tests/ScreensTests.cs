@@ -40,7 +40,7 @@ public class ScreensTests
 		Assert.Equal(0, GameObject.Find("Settings").transform.localPosition.y, 3);
 		Assert.Equal(1, Game.Get<Image>("Settings/title/ru_title").color.a);
 		Assert.Equal(0, Game.Get<Image>("Settings/msgSfxVol/en_sfxvol").color.a);
-		Game.Run("set Settings/musSlider 0.5");
+		Game.Run("set Settings/musSlider 0.3", "set Settings/musSlider 0.5");
 		Assert.Equal(0.4f, Game.Get<AudioSource>("Main Camera").volume, 3);
 		Assert.Equal(0.5f, Game.Get<AudioSource>("ObjsWithSnd/demoball1").volume, 3);
 		Game.Run("set Settings/sfxSlider 0.3", "click Settings/btnOk", "wait 1.1");
@@ -63,6 +63,11 @@ public class ScreensTests
 		Assert.True(rb.isKinematic);
 		Game.Run("wait 1", "move ObjsWithSnd/demoavto 20 0");
 		Assert.Equal(new Vector2(-3, -3.5f), (Vector2)GameObject.Find("ObjsWithSnd/demoavto").transform.position);
+		rb = Game.Get<Rigidbody2D>("ObjsWithSnd/demoball1");
+		Game.Run("move ObjsWithSnd/demoball1 -2 -7", "wait 0.1");
+		Vector2 v = rb.velocity;
+		Game.Run("wait 5");
+		Assert.Equal(v, rb.velocity);
 	}
 
 	[Fact]
