@@ -123,7 +123,7 @@ public static class Player
 		Console.WriteLine(o.name + ": position " + t.position + " rotation " + t.rotation.eulerAngles.z.ToString("F1", CultureInfo.InvariantCulture)
 			+ " tag " + o.tag + " active " + o.activeSelf);
 		foreach (Component c in o.GetComponents<Component>().Where(c => !(c is Transform)))
-			Console.WriteLine("  " + c.GetType().Name + ": " + string.Join(", ", c.GetType().GetFields()
+			Console.WriteLine("  " + c.GetType().Name + ": " + (c is Toggle g ? "isOn " + g.isOn + ", " : "") + string.Join(", ", c.GetType().GetFields()
 				.Select(f => f.Name + " " + (f.GetValue(c) is UnityEngine.Object r ? (r ? r.name : "null") : Convert.ToString(f.GetValue(c) ?? "null", CultureInfo.InvariantCulture)))));
 	}
 
