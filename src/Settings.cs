@@ -100,7 +100,7 @@ public class Settings : MonoBehaviour
         // Waits half a second, then moves to local Y 0 (shown) or topYPos (hidden). isVisible
         // changes right away, not when the move ends.
         seq.AppendInterval(0.5f);
-        seq.Append(transform.DOLocalMoveY(flag ? 0f : topYPos, 0.5f, false).SetEase<Tweener>(Ease.OutBack));
+        seq.Append(transform.DOLocalMoveY(flag ? 0f : topYPos, 0.5f).SetEase(Ease.OutBack));
         isVisible = flag;
     }
 }

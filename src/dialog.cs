@@ -37,7 +37,7 @@ public class dialog : MonoBehaviour {
         Sequence seq = DOTween.Sequence();
         seq.AppendInterval(0.5f);
         // Moves in world Y: 0 shows the dialog and topYPos hides it, after a half-second delay.
-        seq.Append(transform.DOMoveY((flag ? 0 : topYPos), 0.5f, false).SetEase<Tweener>(Ease.OutBack));
+        seq.Append(transform.DOMoveY((flag ? 0 : topYPos), 0.5f).SetEase(Ease.OutBack));
 
         // starsCnt must be 0 to 3. Stars beyond the count keep their current colour.
         for (int i = 0; i < starsCnt; i++)

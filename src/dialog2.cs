@@ -34,6 +34,6 @@ public class dialog2 : MonoBehaviour {
     {
         Sequence seq = DOTween.Sequence();
         seq.AppendInterval(0.5f);
-        seq.Append( transform.DOMoveY((flag ? 0 : topYPos), 0.5f, false).SetEase<Tweener>(Ease.OutBack));
+        seq.Append( transform.DOMoveY((flag ? 0 : topYPos), 0.5f).SetEase(Ease.OutBack));
     }
 }
