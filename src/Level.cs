@@ -532,10 +532,8 @@ public class Level: MonoBehaviour
 	public void changeStartButtonState(bool f)
 	{
 		Color c = new Color(1,1,1,1);
-		int data;
 		// true shows the stop icon and hides the start icon.
-		if ( f ) data = 0; else data = 1;
-		c.a = data;
+		c.a = f ? 0 : 1;
 		imgBtnStart.color = c;
 		c.a = f ?  1 : 0;
 		imgBtnStop.color = c;
@@ -570,7 +568,6 @@ public class Level: MonoBehaviour
 		Debug.Log("onHintClick");
 		if ( ! isBlocked )
 		{
-			GameObject hintsRect = GameObject.Find("hints");
 			isHintsVisible = !isHintsVisible;
 			showHints(isHintsVisible);
 

@@ -27,8 +27,8 @@ public class avto : element
         }
 
         // Every wheel joint gets the same motor speed. run only turns useMotor on or off.
-        WheelJoint2D[] wwws = this.transform.FindChild("mass").GetComponents<WheelJoint2D>();
-        foreach (WheelJoint2D w in wwws)
+        WheelJoint2D[] joints = this.transform.FindChild("mass").GetComponents<WheelJoint2D>();
+        foreach (WheelJoint2D w in joints)
         {
             wheels.Add(w);
             JointMotor2D m = w.motor;

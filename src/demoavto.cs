@@ -48,8 +48,7 @@ public class demoavto : avto
         {
             flag = false;
             transform.position = startPos;
-            Quaternion q = Quaternion.identity;
-            transform.rotation = q;
+            transform.rotation = Quaternion.identity;
 
             StartCoroutine(distTimer());
         }
